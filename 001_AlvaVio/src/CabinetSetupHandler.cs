@@ -1,4 +1,3 @@
-using AlvaVio.Properties;
 using AlvaVio.Tools.CacabinetTinyTool;
 using System;
 using System.Collections.Generic;
