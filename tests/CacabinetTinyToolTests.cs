@@ -191,8 +191,8 @@ namespace Tests
         public void UpdateCultureSetsTheResourcesCulture()
         {
             CultureInfo culture = CacabinetResources.Culture;
-            ShowTool().UpdateCulture(CultureInfo.GetCultureInfo("fr-FR"), CultureInfo.GetCultureInfo("fr-FR"));
-            Assert.Equal("fr-FR", CacabinetResources.Culture.Name);
+            ShowTool().UpdateCulture(CultureInfo.GetCultureInfo("fr-FR"), CultureInfo.GetCultureInfo("de-DE"));
+            Assert.Equal("de-DE", CacabinetResources.Culture.Name);
             CacabinetResources.Culture = culture;
         }
     }

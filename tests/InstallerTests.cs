@@ -31,8 +31,8 @@ namespace Tests
 
             Assert.Empty(Directory.EnumerateFileSystemEntries(drivers));
             Assert.Equal(kept.OrderBy(N => N), Directory.EnumerateFiles(firmwares).Select(Path.GetFileName).OrderBy(N => N));
-            // One box at the start, then one a deleted file or folder.
-            Assert.Equal(3, boxes.Count);
+            // An install must run unattended.
+            Assert.Empty(boxes);
         }
 
         [Fact]

@@ -237,14 +237,19 @@ namespace AlvaVio
             string jsonString = string.Empty;
             try
             {
-                // Read errors are swallowed and leave jsonString empty, so Deserialize below
-                // throws and the catch replaces the setup with a new one.
                 StreamReader JsonFile = new(fileName);
                 jsonString = JsonFile.ReadToEnd();
                 JsonFile.Close();
                 JsonFile.Dispose();
             }
-            catch { }
+            catch (Exception E)
+            {
+                // A file that cannot be read keeps the current setup; a new one is made only when
+                // there is none yet.
+                MessageBox.Show($"Could not read Cacabinet Setup file.\nFile : {fileName}\n\n{E.Message}", "Autoload Error", MessageBoxButtons.OK, MessageBoxIcon.Error);
+                if (Setup == null) NewSetup();
+                return;
+            }
             try
             {
                 JsonSerializerOptions options = new()

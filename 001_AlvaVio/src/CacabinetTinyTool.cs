@@ -44,8 +44,8 @@ namespace AlvaVio
 
         private void OnMenuAbout(object sender, EventArgs e)
         {
-            CacabinetTinyToolAboutBox aboutbox = new CacabinetTinyToolAboutBox();
-            aboutbox.ShowDialog(this);
+            using (CacabinetTinyToolAboutBox aboutbox = new CacabinetTinyToolAboutBox())
+                aboutbox.ShowDialog(this);
         }
         
         private void OnMenuLedArrangement(object sender, EventArgs e)
@@ -61,7 +61,7 @@ namespace AlvaVio
         public override void UpdateCulture(System.Globalization.CultureInfo culture, System.Globalization.CultureInfo uiCulture)
         {
             base.UpdateCulture(culture, uiCulture);
-            CacabinetResources.Culture = culture;
+            CacabinetResources.Culture = uiCulture;
         }
 
         private void CacabinetTinyTool_Load(object sender, EventArgs e)

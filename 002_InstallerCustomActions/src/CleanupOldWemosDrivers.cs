@@ -2,7 +2,6 @@ using System.Collections;
 using System.ComponentModel;
 using System.Configuration.Install;
 using System.IO;
-using System.Windows.Forms;
 
 namespace InstallerCustomActions
 {
@@ -15,20 +14,17 @@ namespace InstallerCustomActions
 
         private void CleanupInstallDirectory()
         {
-            MessageBox.Show("Coucou");
             string rootPath = Path.Combine(Context.Parameters["path"], @"wemos\drivers");
 
             // Files directly under the driver folder go first; the folder itself is kept and only
             // its contents are removed.
             foreach (string f in Directory.EnumerateFiles(rootPath))
             {
-                MessageBox.Show("Delete File : " + f);
                 File.Delete(f);
             }
 
             foreach (string d in Directory.EnumerateDirectories(rootPath))
             {
-                MessageBox.Show("Delete Directory : " + d);
                 // Recursive delete removes each subfolder with everything inside it.
                 Directory.Delete(d, true);
             }
