@@ -182,9 +182,8 @@ namespace AlvaVio
             CabinetTreeNode root = new(Setup);
             treeView.Nodes.Add(root);
 
-            // The controller at index i is labelled LedwizEquivalentBase + i. The export numbers
-            // LedWizEquivalents from a literal 30 in the same order, so labels and export agree
-            // only while the base stays 30.
+            // The controller at index i is labelled LedwizEquivalentBase + i, the number the
+            // export gives its LedWizEquivalent.
             for (int index = 0; index < Setup.ControllerSetups.Count; index++)
                 root.Nodes.Add(new ControllerTreeNode(Setup.ControllerSetups[index], ControllerSetup.LedwizEquivalentBase + index));
 
@@ -374,8 +373,8 @@ namespace AlvaVio
                 }
 
                 // ** LedWizEquivalents
-                int ledWizEquivalentNb = 30;
-                // One LedWizEquivalent per controller, numbered 30, 31 and so on in list order.
+                int ledWizEquivalentNb = ControllerSetup.LedwizEquivalentBase;
+                // One LedWizEquivalent per controller, numbered from the base in list order.
                 foreach (ControllerSetup controllerSetup in Setup.ControllerSetups)
                 {
                     writer.WriteStartElement("LedWizEquivalent");
