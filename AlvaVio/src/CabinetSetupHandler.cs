@@ -410,7 +410,6 @@ namespace AlvaVio
                 using (StreamReader reader = new(ms, Encoding.Default))
                 {
                     xmlString = reader.ReadToEnd();
-                    reader.Dispose();
                 }
                 File.WriteAllText(fileName, xmlString);
             }

@@ -6,7 +6,6 @@ using System.Drawing;
 using System.IO;
 using System.Linq;
 using System.Windows.Forms;
-using System.Linq.Expressions;
 using System.Reflection;
 
 namespace AlvaVio
@@ -69,7 +68,7 @@ namespace AlvaVio
             AutoLoad();
             // DoubleBuffered is protected on Control, so it is set through reflection. This cuts
             // flicker from the many Refresh calls during a drag.
-            PropertyInfo pi = treeViewCabinet.GetType().GetProperty("DoubleBuffered", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance);
+            PropertyInfo pi = treeViewCabinet.GetType().GetProperty("DoubleBuffered", BindingFlags.NonPublic | BindingFlags.Instance);
             pi.SetValue(treeViewCabinet, true);
         }
 
@@ -92,16 +91,15 @@ namespace AlvaVio
                 treeViewCabinet.SelectedNode = info.Node;
                 treeViewCabinet.Refresh();
                 propertyGridMain.SelectedObject = null;
-                if (info.Node is CabinetTreeNode) // Cabinet
+                if (info.Node is CabinetTreeNode CabinetNode) // Cabinet
                 {
-                    CabinetTreeNode CabinetNode = info.Node as CabinetTreeNode;
                     // The cabinet itself has no card, so its picture is cleared.
                     Handler.SelectedController = null;
                     UpdateCardTypeImage();
                     propertyGridMain.SelectedObject = CabinetNode.Setup;
                     if (e.Button == MouseButtons.Right)
                     {
-                        var menu = new System.Windows.Forms.ContextMenu();
+                        var menu = new ContextMenu();
                         menu.MenuItems.Add(new MenuItem(CacabinetResources.Cabinet_AddController, OnAddController));
                         menu.Show(this.treeViewCabinet, e.Location);
                     }
@@ -113,7 +111,7 @@ namespace AlvaVio
                     propertyGridMain.SelectedObject = new ControllerSetupTypeDescriptor(Controller.Setup, true);
                     if (e.Button == MouseButtons.Right)
                     {
-                        var menu = new System.Windows.Forms.ContextMenu();
+                        var menu = new ContextMenu();
                         menu.MenuItems.Add(new MenuItem(CacabinetResources.Cabinet_RemoveController, OnRemoveController));
                         menu.Show(treeViewCabinet, e.Location);
                     }
@@ -134,7 +132,7 @@ namespace AlvaVio
                     UpdateCardTypeImage();
                     if (e.Button == MouseButtons.Right)
                     {
-                        var menu = new System.Windows.Forms.ContextMenu();
+                        var menu = new ContextMenu();
                         menu.MenuItems.Add(new MenuItem(CacabinetResources.Ledstrip_Delete, OnDeleteLedstrip));
                         menu.Show(treeViewCabinet, e.Location);
                     }
@@ -147,7 +145,7 @@ namespace AlvaVio
 
                     if (e.Button == MouseButtons.Right)
                     {
-                        var menu = new System.Windows.Forms.ContextMenu();
+                        var menu = new ContextMenu();
                         menu.MenuItems.Add(new MenuItem(CacabinetResources.ControllerOutput_AddLedstrip, OnAddLedstrip));
                         menu.Show(this.treeViewCabinet, e.Location);
                     }
@@ -187,8 +185,7 @@ namespace AlvaVio
         {
             if (treeViewCabinet.SelectedNode is ControllerOutputTreeNode OutputNode)
             {
-                // GetUniqueLedStripName may return null; the strip then gets an empty name.
-                OutputNode.ControllerSetup.Outputs[OutputNode.NumOutput].Add(new LedStripSetup() { Name = Handler.GetUniqueLedStripName() ?? "" }); ;
+                OutputNode.ControllerSetup.Outputs[OutputNode.NumOutput].Add(new LedStripSetup() { Name = Handler.GetUniqueLedStripName() });
                 OutputNode.Rebuild();
                 OutputNode.Expand();
                 AutoSave();
@@ -323,10 +320,10 @@ namespace AlvaVio
                 switch (Handler.SelectedController.CardType)
                 {
                     case ControllerSetup.CardTypeEnum.Wemos:
-                        pictureBoxCard.Image = AlvaVio.Tools.CacabinetTinyTool.CacabinetResources.Wemos;
+                        pictureBoxCard.Image = CacabinetResources.Wemos;
                         break;
                     case ControllerSetup.CardTypeEnum.Teensy:
-                        pictureBoxCard.Image = AlvaVio.Tools.CacabinetTinyTool.CacabinetResources.Teensy40;
+                        pictureBoxCard.Image = CacabinetResources.Teensy40;
                         break;
                 }
             }
@@ -339,10 +336,10 @@ namespace AlvaVio
         private void treeViewCabinet_ItemDrag(object sender, ItemDragEventArgs e)
         {
             // Only strip nodes can be dragged, and only with the left button.
-            if (((e.Button == MouseButtons.Left) && (e.Item is LedstripTreeNode node)))
+            if ((e.Button == MouseButtons.Left) && (e.Item is LedstripTreeNode node))
             {
-                propertyGridMain.SelectedObject = (e.Item as LedstripTreeNode).Setup;
-                treeViewCabinet.SelectedNode = e.Item as BaseTreeNode;
+                propertyGridMain.SelectedObject = node.Setup;
+                treeViewCabinet.SelectedNode = node;
                 treeViewCabinet.Refresh();
                 // DoDragDrop blocks until the drop or cancel. Clearing the hover target afterwards
                 // makes the next drag repaint its marker.

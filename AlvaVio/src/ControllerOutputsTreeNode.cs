@@ -1,4 +1,3 @@
-using System.Windows.Forms;
 using AlvaVio.Tools.CacabinetTinyTool;
 
 namespace AlvaVio
@@ -23,8 +22,7 @@ namespace AlvaVio
             // changes.
             for (int OutputNb = 0; OutputNb< ControllerSetup.NbOutputs; OutputNb++)
             {
-                ControllerOutputTreeNode node = new ControllerOutputTreeNode(OutputNb, ControllerSetup);
-                Nodes.Add(node);
+                Nodes.Add(new ControllerOutputTreeNode(OutputNb, ControllerSetup));
             }
             Refresh();
         }
