@@ -49,18 +49,18 @@ namespace AlvaVio
         /// Searches the children only, never this node. Recursion goes into children even when the
         /// parent fails the predicate.
         /// </summary>
-        internal List<BaseTreeNode> GetNodes(Func<object, bool> value, bool recursive)
+        internal List<BaseTreeNode> GetNodes(Func<object, bool> predicate, bool recursive)
         {
             List < BaseTreeNode > list = new List<BaseTreeNode>();
             foreach (var Node in Nodes)
             {
-                if ((Node is BaseTreeNode) && value(Node))
+                if ((Node is BaseTreeNode) && predicate(Node))
                 {
                     list.Add(Node as BaseTreeNode);
                 }
                 if (recursive)
                 {
-                    list.AddRange((Node as BaseTreeNode).GetNodes(value, recursive));
+                    list.AddRange((Node as BaseTreeNode).GetNodes(predicate, recursive));
                 }
             }
             return list;
@@ -89,14 +89,14 @@ namespace AlvaVio
         /// </summary>
         public List<BaseTreeNode> GetParents()
         {
-            List <BaseTreeNode> node = new List<BaseTreeNode>();
+            List <BaseTreeNode> parents = new List<BaseTreeNode>();
             TreeNode treenode = Parent;
             while (treenode != null)
             {
-                node.Add(treenode as BaseTreeNode);
+                parents.Add(treenode as BaseTreeNode);
                 treenode = treenode.Parent;
             }
-            return node;
+            return parents;
         }
 
         /// <summary>

@@ -358,22 +358,22 @@ namespace AlvaVio
         {
             Point p = treeViewCabinet.PointToClient(new Point(e.X, e.Y));
             // Data that is not a LedstripTreeNode gives null and the drop is refused.
-            BaseTreeNode HoverNodeSource = e.Data.GetData(typeof(LedstripTreeNode)) as BaseTreeNode;
-            BaseTreeNode HovernodeTarget = treeViewCabinet.GetNodeAt(p) as BaseTreeNode;
+            BaseTreeNode sourceNode = e.Data.GetData(typeof(LedstripTreeNode)) as BaseTreeNode;
+            BaseTreeNode targetNode = treeViewCabinet.GetNodeAt(p) as BaseTreeNode;
 
             // A drop is allowed only on an output or strip node other than the dragged one, under
             // the same controller. A strip therefore never moves between controllers.
-            if ((HoverNodeSource == null) || (HoverNodeSource.Equals(HovernodeTarget))
-                || (!((HovernodeTarget is ControllerOutputTreeNode) || (HovernodeTarget is LedstripTreeNode))) ||
-                !HoverNodeSource.HasCommonParent(HovernodeTarget, typeof(ControllerTreeNode)))
+            if ((sourceNode == null) || (sourceNode.Equals(targetNode))
+                || (!((targetNode is ControllerOutputTreeNode) || (targetNode is LedstripTreeNode))) ||
+                !sourceNode.HasCommonParent(targetNode, typeof(ControllerTreeNode)))
             {
                 e.Effect = DragDropEffects.None;
                 return;
             }
 
-            if (HovernodeTarget != null)
+            if (targetNode != null)
             {
-                if (HovernodeTarget != this.HoverNodeTarget)
+                if (targetNode != this.HoverNodeTarget)
                 {
                     treeViewCabinet.Refresh();
                 }
@@ -382,11 +382,11 @@ namespace AlvaVio
                 // the target marks the slot after that node.
                 using (Graphics g = treeViewCabinet.CreateGraphics())
                 {
-                    int y = HovernodeTarget.Bounds.Bottom;
+                    int y = targetNode.Bounds.Bottom;
                     g.DrawRectangle(Pens.DarkGray, 0, y, treeViewCabinet.ClientRectangle.Right, 2);
                 }
 
-                this.HoverNodeTarget = HovernodeTarget;
+                this.HoverNodeTarget = targetNode;
 
             }
 
@@ -396,12 +396,12 @@ namespace AlvaVio
         private void treeViewCabinet_DragDrop(object sender, DragEventArgs e)
         {
             Point p = treeViewCabinet.PointToClient(new Point(e.X, e.Y));
-            BaseTreeNode HovernodeTarget = treeViewCabinet.GetNodeAt(p) as BaseTreeNode;
+            BaseTreeNode targetNode = treeViewCabinet.GetNodeAt(p) as BaseTreeNode;
             LedstripTreeNode draggedNode = e.Data.GetData(typeof(LedstripTreeNode)) as LedstripTreeNode;
             ControllerOutputTreeNode sourceOutputNode = (draggedNode.Parent as ControllerOutputTreeNode);
             // Dropping on a strip means its parent output; dropping on an output means that
             // output.
-            ControllerOutputTreeNode targetOutputNode = (HovernodeTarget is ControllerOutputTreeNode) ? HovernodeTarget as ControllerOutputTreeNode : HovernodeTarget.Parent as ControllerOutputTreeNode;
+            ControllerOutputTreeNode targetOutputNode = (targetNode is ControllerOutputTreeNode) ? targetNode as ControllerOutputTreeNode : targetNode.Parent as ControllerOutputTreeNode;
             if (sourceOutputNode != null)
             {
                 LedStripSetup Led = draggedNode.Setup;
@@ -413,10 +413,10 @@ namespace AlvaVio
                     // The strip leaves the model here, but the tree nodes are unchanged. The
                     // indexes below are positions in the tree from before the removal.
                     sourceOutputNode.ControllerSetup.Outputs[sourceOutputNode.NumOutput].RemoveAll(L => L == draggedNode.Setup);
-                    if (HovernodeTarget is LedstripTreeNode)
+                    if (targetNode is LedstripTreeNode)
                     {
                         // Insert after the hovered strip.
-                        int idx = targetOutputNode.Nodes.IndexOf(HovernodeTarget) + 1;
+                        int idx = targetOutputNode.Nodes.IndexOf(targetNode) + 1;
                         // On the same output, the removal shifted later slots down by one.
                         // Example: strips A,B,C, drag A onto C gives idx 3, then 2 after this
                         // step; the list is now B,C, so A is appended, giving B,C,A. Drag C onto A
